@@ -1,0 +1,116 @@
+using LoginPage.Models;
+using System;
+using System.Collections.Generic;
+using System.Data.Entity;
+using System.Linq;
+using System.Threading.Tasks;
+using System.Windows.Controls;
+
+
+namespace LoginPage.Controllers
+{
+    /// <summary>
+    /// Local customer store operations; each call opens and disposes its own context.
+    /// </summary>
+    internal static class CustomerController
+    {
+        /// <summary>
+        /// Matches the filter against name, VAT, postal code or state; a null filter depends on how
+        /// Entity Framework translates Contains.
+        /// </summary>
+        public static async Task<List<Customer>> GetCustomers(string filter)
+        {
+            using (var context = new ProjectWorkContext())
+            {   
+                return await context.Customers.Where(w => w.BusinessName.Contains(filter) || w.VAT.Contains(filter) || w.PostalCode.Contains(filter) || w.State.Contains(filter)).ToListAsync();
+            }
+        }
+
+        /// <summary>
+        /// True when at least one transport references this customer.
+        /// </summary>
+        public static bool HasTransport(Customer customer)
+        {
+            using (var context = new ProjectWorkContext())
+            {
+                if(context.Transports.Include(i => i.Customer).FirstOrDefault(t => t.Customer.ID == customer.ID) == null) return false;
+                return true;
+            }
+                
+        }
+
+        internal static async Task Add(Customer customer)
+        {
+            using (var context = new ProjectWorkContext())
+            {
+                context.Customers.Add(customer);
+                await context.SaveChangesAsync();
+
+            }
+        }
+
+        /// <summary>
+        /// Returns 0 on success and -1 on any failure, including no customer with that id.
+        /// </summary>
+        internal static async Task<int> Delete(int Id)
+        {
+            using (var context = new ProjectWorkContext())
+            {
+                try
+                {
+                    Customer cli = await context.Customers.FirstOrDefaultAsync(w => w.ID == Id);
+                    context.Customers.Remove(cli);
+                    await context.SaveChangesAsync();
+                    return 0;
+                }
+                catch (Exception ex)
+                {
+                    return -1;
+                }
+
+
+            }
+        }
+
+        /// <summary>
+        /// Copies editable fields onto the stored customer; an unknown id saves nothing and reports
+        /// no error.
+        /// </summary>
+        internal static async Task Edit(Customer customer)
+        {
+            using (var context = new ProjectWorkContext())
+            {
+                Customer w = await context.Customers.FirstOrDefaultAsync(c => c.ID == customer.ID);
+
+                if (w != null)
+                {
+                    w.Street = customer.Street;
+                    w.City = customer.City;
+                    w.BusinessName = customer.BusinessName;
+                    w.VAT = customer.VAT;
+                    w.PostalCode = customer.PostalCode;
+                    w.State = customer.State;
+                    w.Province = customer.Province;
+                    w.Phone = customer.Phone;
+                    w.Mail = customer.Mail;
+                }
+
+                await context.SaveChangesAsync();
+            }
+        }
+
+        /// <summary>
+        /// Returns 0 when no customer has this VAT number; with duplicate VAT numbers the result is
+        /// whichever row the database returns first.
+        /// </summary>
+        internal static int GetCustomerIdByVAT(string Vat)
+        {
+            using (var context = new ProjectWorkContext())
+            {   
+                var customerID = context.Customers.Where(t => t.VAT == Vat).Select(v => v.ID).FirstOrDefault();
+
+                return customerID;
+            }
+        }
+    }
+}

@@ -1,0 +1,187 @@
+using AutoMapper;
+using LoginPage.Controllers;
+using LoginPage.DTOs.Models;
+using LoginPage.Models;
+using RestSharp;
+using System;
+using System.Collections.Generic;
+using System.Net.Security;
+using System.Security.Cryptography.X509Certificates;
+using System.Text.Json;
+using System.Threading.Tasks;
+
+namespace LoginPage.DTOs.Controllers
+{
+    /// <summary>
+    /// Downloads and uploads bookings and resolves their vehicles and customers locally.
+    /// </summary>
+    public class PrenotazioniAPIController
+    {
+        public static RestClientOptions option = new RestClientOptions("https://203.0.113.10/api/v1/")
+        {
+            Authenticator = new RestSharp.Authenticators.JwtAuthenticator("<JWT_TOKEN>")
+        };
+        /// <summary>
+        /// Fetches bookings to download, resolving each vehicle id by plate; the mapped list stays
+        /// local and is not returned.
+        /// </summary>
+        public async static Task NewPrenotazioneNoCambioStato()
+        {
+            RestClient client = new RestClient(option);
+
+            RestRequest request = new RestRequest("NuovePrenotazioni/DaScaricare", Method.Get);
+
+            try
+            {
+                RestResponse response = await client.GetAsync(request);
+
+                if (response.IsSuccessful)
+                {
+                    Console.WriteLine(response.Content);
+
+                    List<TransportDTO> transporto = JsonSerializer.Deserialize<List<TransportDTO>>(response.Content);
+                    MapperConfiguration config = new MapperConfiguration(c => {
+                        c.AddProfile<DtoModelMappingProfilo>();
+                    });
+
+                    Mapper mapper = new Mapper(config);
+                    List<Transport> transports = new List<Transport>();
+
+                    foreach (TransportDTO item in transporto)
+                    {
+                        // The continuation runs after the lookup completes, so c.Result does not
+                        // block; a failed lookup makes c.Result throw, caught below.
+                        await VehicleController.GetVehicleByPlateAsync(item.Targa).ContinueWith(c => {
+                            item.idVehicle = c.Result;
+                            transports.Add(mapper.Map<Transport>(item));
+                        });
+                    }
+                }
+                else
+                {
+                    Console.WriteLine("Error: " + response.ErrorMessage);
+                }
+            }
+            catch (Exception ex)
+            {
+                Console.WriteLine("Exception: " + ex.Message);
+            }
+        }
+
+        /// <summary>
+        /// Fetches new bookings, resolves vehicle and customer ids, and returns them as local
+        /// transports; any failure yields an empty list.
+        /// </summary>
+        public async static Task<List<Transport>> NewPrenotazioneCambioStato()
+        {
+            RestClient client = new RestClient(option);
+
+            RestRequest request = new RestRequest("NuovePrenotazioni", Method.Get);
+
+            try
+            {
+                RestResponse response = await client.GetAsync(request);
+
+                if (response.IsSuccessful)
+                {
+                    Console.WriteLine(response.Content);
+
+                    List<TransportDTO> transporto = JsonSerializer.Deserialize<List<TransportDTO>>(response.Content);
+                    MapperConfiguration config = new MapperConfiguration(c => {
+                        c.AddProfile<DtoModelMappingProfilo>();
+                    });
+
+                    Mapper mapper = new Mapper(config);
+                    List<Transport> transports = new List<Transport>();
+
+                    foreach (TransportDTO item in transporto)
+                    {
+                        // The async lambda is awaited only as far as ContinueWith's own task, but
+                        // its body is synchronous, so idVehicle is set before mapping.
+                        await VehicleController.GetVehicleByPlateAsync(item.Targa).ContinueWith(async c => {
+                            item.idVehicle = c.Result;
+                        });
+
+                        Transport t = mapper.Map<Transport>(item);
+                        // Lookup returns 0, not null, when no customer has this VAT number.
+                        int? customerId = CustomerController.GetCustomerIdByVAT(item.Cliente.PartitaIva);
+
+                        if (customerId != 0)
+                        {
+                            t.IDCustomers = customerId;
+                        } else
+                        {
+                            // Unknown customer is saved first, then read back by VAT to get the id
+                            // the database assigned.
+                            await CustomerController.Add(t.Customer).ContinueWith(c => {
+                                return t.IDCustomers = CustomerController.GetCustomerIdByVAT(t.Customer.VAT);
+                            });
+                        }
+
+                        // Cleared so the customer is linked only by IDCustomers and not attached
+                        // again as a new entity when the transport is saved.
+                        t.Customer = null;
+
+                        transports.Add(t);
+                    }
+
+                    return transports;
+                }
+                else
+                {
+                    Console.WriteLine("Error: " + response.ErrorMessage);
+                }
+            }
+            catch (Exception ex)
+            {
+                Console.WriteLine("Exception: " + ex.Message);
+            }
+            return new List<Transport>();
+        }
+
+        /// <summary>
+        /// Uploads local transports as bookings; true only on a successful response.
+        /// </summary>
+        public async static Task<bool> LoadPrenotazione(List<Transport> transports)
+        {
+            RestClient client = new RestClient(option);
+
+            RestRequest request = new RestRequest("NuovePrenotazioni", Method.Get);
+
+            Mapper mapper = new Mapper(new MapperConfiguration(c => {
+                c.AddProfile<DtoModelMappingProfilo>();
+            }));
+
+            List<TransportDTO> t = new List<TransportDTO>();
+            foreach (var val in transports)
+            {
+                t.Add(mapper.Map<TransportDTO>(val));
+            }
+
+            // The list is serialized to a string here before being attached as the body.
+            string json = JsonSerializer.Serialize(t);
+
+            request.AddJsonBody(json);
+
+            try
+            {
+                RestResponse response = await client.PostAsync(request);
+
+                if (response.IsSuccessful)
+                {
+                    Console.WriteLine(response.Content);
+                    return true;
+                }
+                else
+                {
+                    Console.WriteLine("Error: " + response.ErrorMessage);
+                }
+            }
+            catch (Exception ex)
+            {
+                Console.WriteLine("Exception: " + ex.Message);
+            }
+            return false;
+        }
+    }
+}
