@@ -1,4 +1,3 @@
-using LoginPage.Applications.Stampe;
 using System;
 using System.Data.Common;
 using System.Windows.Controls;

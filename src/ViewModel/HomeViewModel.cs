@@ -1,6 +1,5 @@
 using LoginPage.Controllers;
 using LoginPage.DTOs;
-using LoginPage.Models.Models2;
 using LoginPage.Models;
 using LoginPage.ViewModel;
 using LoginPage.ViewModels;

@@ -2,7 +2,6 @@ using LoginPage.Controllers;
 using LoginPage.DTOs;
 using LoginPage.DTOs.Controllers;
 using LoginPage.Models.ModelSupport;
-using LoginPage.Models.Models2;
 using LoginPage.Models;
 using LoginPage.ViewModels;
 using LoginPage.Views;

@@ -51,13 +51,14 @@ namespace LoginPage.ViewModels
         public async Task<bool> Login()
         {
             var temp = await EmployeeController.Login(Username, Password);
-            // A returned employee with a null Password is treated as a failed login. On success
+            // No matching employee, or one with a null Password, is a failed login. On success
             // the ID is kept for stamping new transports.
-            if (temp.Password != null)
+            if (temp?.Password != null)
             {
                 EmployeeLogged.idEmployee = temp.ID;
                 return true;
             }
+            Risultato = "Username o password errati";
             return false;
         }
 

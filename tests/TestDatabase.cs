@@ -1,0 +1,42 @@
+using LoginPage.Models;
+using System;
+using System.Data.SQLite;
+using System.IO;
+
+namespace LoginPage.Tests
+{
+    /// <summary>
+    /// One database per test run, made in a temp folder from the schema script that ships with the
+    /// program; DataDirectory points the connection string at it. Each test seeds its own rows.
+    /// </summary>
+    public static class TestDatabase
+    {
+        static TestDatabase()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "LoginPageTests-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            string script = File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ProjectWork.sql"));
+            using (var connection = new SQLiteConnection("data source=" + Path.Combine(dir, "ProjectWork.db")))
+            {
+                connection.Open();
+                using (var command = new SQLiteCommand(script, connection))
+                {
+                    command.ExecuteNonQuery();
+                }
+            }
+            AppDomain.CurrentDomain.SetData("DataDirectory", dir);
+        }
+
+        public static ProjectWorkContext Context() => new ProjectWorkContext();
+
+        public static T Add<T>(T entity) where T : class
+        {
+            using (var context = Context())
+            {
+                context.Set<T>().Add(entity);
+                context.SaveChanges();
+            }
+            return entity;
+        }
+    }
+}
