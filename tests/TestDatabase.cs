@@ -2,6 +2,7 @@ using LoginPage.Models;
 using System;
 using System.Data.SQLite;
 using System.IO;
+using System.Threading.Tasks;
 
 namespace LoginPage.Tests
 {
@@ -37,6 +38,20 @@ namespace LoginPage.Tests
                 context.SaveChanges();
             }
             return entity;
+        }
+
+        /// <summary>
+        /// For the jobs that return before their work ends: true once the condition holds, false
+        /// after ten seconds.
+        /// </summary>
+        public static async Task<bool> Eventually(Func<bool> condition)
+        {
+            for (int i = 0; i < 100; i++)
+            {
+                if (condition()) return true;
+                await Task.Delay(100);
+            }
+            return condition();
         }
     }
 }

@@ -59,10 +59,9 @@ namespace LoginPage.DTOs
             .ForMember(d => d.Mail, opt => opt.MapFrom(f => f.Mail))
             .ForMember(d => d.State, opt => opt.MapFrom(f => f.Stato));
 
-            // There is no Transport to TransportDTO map, so orders are only read from the service
-            // in this direction. Sending one back needs its own map. The nested Cliente is
-            // converted through the ClienteDTO to Customer map below. Without that map, AutoMapper
-            // raises an error at mapping time.
+            // Orders are read from the service in this direction and sent back through the reverse
+            // map below. The nested Cliente is converted through the ClienteDTO to Customer map
+            // above, and back through the Customer to ClienteDTO map.
             CreateMap<DTOs.Models.TransportDTO, LoginPage.Models.Transport>()
             .ForMember(d => d.IDVehicles, opt=> opt.MapFrom(f => f.idVehicle))
             .ForMember(d=> d.LoadingData, opt=> opt.MapFrom(f=>f.DataCarico))
@@ -74,6 +73,19 @@ namespace LoginPage.DTOs
             .ForMember(d => d.KmTravelled, opt => opt.MapFrom(f => f.Distanza))
             .ForMember(d => d.InvoiceAmount, opt => opt.MapFrom(f => f.Importo))
             .ForMember(d => d.Customer, opt => opt.MapFrom(f => f.Cliente));
+
+            CreateMap<LoginPage.Models.Transport, DTOs.Models.TransportDTO>()
+            .ForMember(d => d.idVehicle, opt => opt.MapFrom(f => f.IDVehicles))
+            .ForMember(d => d.Targa, opt => opt.MapFrom(f => f.Vehicle.Plate))
+            .ForMember(d => d.DataCarico, opt => opt.MapFrom(f => f.LoadingData))
+            .ForMember(d => d.IndirizzoCarico, opt => opt.MapFrom(f => f.LoadingAddress))
+            .ForMember(d => d.DataScarico, opt => opt.MapFrom(f => f.UnloadingData))
+            .ForMember(d => d.IndirizzoScarico, opt => opt.MapFrom(f => f.UnloadingAddress))
+            .ForMember(d => d.Mc, opt => opt.MapFrom(f => f.M3))
+            .ForMember(d => d.Kg, opt => opt.MapFrom(f => f.KG))
+            .ForMember(d => d.Distanza, opt => opt.MapFrom(f => f.KmTravelled))
+            .ForMember(d => d.Importo, opt => opt.MapFrom(f => f.InvoiceAmount))
+            .ForMember(d => d.Cliente, opt => opt.MapFrom(f => f.Customer));
             
             // Only the ID, vehicle and the loading and unloading dates are mapped, so a booked
             // period carries just the window when the vehicle is busy. Addresses, load and amount

@@ -1,5 +1,6 @@
 using RestSharp;
 using RestSharp.Authenticators;
+using System.Configuration;
 using System.Net.Security;
 using System.Security.Cryptography.X509Certificates;
 
@@ -10,7 +11,7 @@ namespace LoginPage.DTOs.Controllers
         /// <summary>
         /// Shared endpoint and JWT for clients built from this options object.
         /// </summary>
-        public static RestClientOptions option = new RestClientOptions("https://203.0.113.10/api/v1/")
+        public static RestClientOptions option = new RestClientOptions(ConfigurationManager.AppSettings["ApiBaseUrl"])
         {
             Authenticator = new JwtAuthenticator("<JWT_TOKEN>")
         };

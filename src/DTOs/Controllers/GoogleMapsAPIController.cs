@@ -17,10 +17,7 @@ namespace LoginPage.DTOs.Controllers
         public async static Task<RouteInfoDTO> RequestAsync(Transport transport)
         {
 
-            var options = new RestClientOptions("https://203.0.113.10/api/v1/")
-            {
-                Authenticator = new JwtAuthenticator("<JWT_TOKEN>")
-            };
+            var options = BaseAPI.option;
 
             RestClient client = new RestClient(options);
 

@@ -17,10 +17,7 @@ namespace LoginPage.DTOs.Controllers
     /// </summary>
     internal class PeriodiOccupatiAPIController
     {
-        public static RestClientOptions option = new RestClientOptions("https://203.0.113.10/api/v1/")
-        {
-            Authenticator = new JwtAuthenticator("<JWT_TOKEN>")
-        };
+        public static RestClientOptions option = BaseAPI.option;
 
         /// <summary>
         /// Sends every transport as a booked period in one body; returns true only on a successful

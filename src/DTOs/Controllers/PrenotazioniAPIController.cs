@@ -17,15 +17,12 @@ namespace LoginPage.DTOs.Controllers
     /// </summary>
     public class PrenotazioniAPIController
     {
-        public static RestClientOptions option = new RestClientOptions("https://203.0.113.10/api/v1/")
-        {
-            Authenticator = new RestSharp.Authenticators.JwtAuthenticator("<JWT_TOKEN>")
-        };
+        public static RestClientOptions option = BaseAPI.option;
         /// <summary>
-        /// Fetches bookings to download, resolving each vehicle id by plate; the mapped list stays
-        /// local and is not returned.
+        /// Fetches bookings to download, resolving each vehicle id by plate, without marking them
+        /// as downloaded; any failure yields an empty list.
         /// </summary>
-        public async static Task NewPrenotazioneNoCambioStato()
+        public async static Task<List<Transport>> NewPrenotazioneNoCambioStato()
         {
             RestClient client = new RestClient(option);
 
@@ -56,6 +53,8 @@ namespace LoginPage.DTOs.Controllers
                             transports.Add(mapper.Map<Transport>(item));
                         });
                     }
+
+                    return transports;
                 }
                 else
                 {
@@ -66,6 +65,7 @@ namespace LoginPage.DTOs.Controllers
             {
                 Console.WriteLine("Exception: " + ex.Message);
             }
+            return new List<Transport>();
         }
 
         /// <summary>

@@ -17,10 +17,7 @@ namespace LoginPage.DTOs.Controllers
     /// </summary>
     public static class VeicoliAPIController
     {
-        public static RestClientOptions option = new RestClientOptions("https://203.0.113.10/api/v1/")
-        {
-            Authenticator = new JwtAuthenticator("<JWT_TOKEN>")
-        };
+        public static RestClientOptions option = BaseAPI.option;
         /// <summary>
         /// Uploads all vehicles in one body; true only on success.
         /// </summary>
