@@ -13,7 +13,7 @@ namespace LoginPage.Tests
     /// <summary>
     /// The booking-service jobs, against the stand-in that .ci/run starts at ApiBaseUrl.
     /// </summary>
-    public class BookingServiceTests
+    public class BookingServiceTests : TestDatabase
     {
         [Fact]
         public async Task RouteBetweenKnownTownsHasADistance()

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace LoginPage.Tests
 {
-    public class LoginTests
+    public class LoginTests : TestDatabase
     {
         [Fact]
         public async Task RightCredentialsLogInAndRecordTheEmployee()

@@ -9,8 +9,9 @@ namespace LoginPage.Tests
     /// <summary>
     /// One database per test run, made in a temp folder from the schema script that ships with the
     /// program; DataDirectory points the connection string at it. Each test seeds its own rows.
+    /// Test classes derive from it, so the database exists before a test's first query.
     /// </summary>
-    public static class TestDatabase
+    public abstract class TestDatabase
     {
         static TestDatabase()
         {

@@ -85,7 +85,7 @@ namespace LoginPage.Controllers
             {
                 if (FilterSearchTransportChoose == -1)
                 {
-                    return await context.Transports.Include(i=>i.Customer).Where(t=> t.UnloadingData<DateTime.Now).Where(w => w.Vehicle.Plate.Contains(filter) || w.Customer.BusinessName.Contains(filter)).OrderBy(o => o.LoadingData).ToListAsync();
+                    return await context.Transports.Include(t => t.Vehicle).Include(i=>i.Customer).Where(t=> t.UnloadingData<DateTime.Now).Where(w => w.Vehicle.Plate.Contains(filter) || w.Customer.BusinessName.Contains(filter)).OrderBy(o => o.LoadingData).ToListAsync();
                 }
                 if (FilterSearchTransportChoose == 1)
                 {

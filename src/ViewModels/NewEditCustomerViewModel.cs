@@ -24,7 +24,7 @@ namespace LoginPage.ViewModels
         }
 
         /// <summary>
-        /// Throws if Customer is null. For a new customer it is refreshed through PropError.
+        /// Throws if Customer is null. It is refreshed through PropError.
         /// </summary>
         public bool CanAdd => !Customer.HasErrors;
 
@@ -35,8 +35,8 @@ namespace LoginPage.ViewModels
         {
             isNew = true;
             Customer = new Customer();
-            // PropError is subscribed only for a new customer, so when editing CanAdd is not
-            // raised again when errors change.
+            // PropError is subscribed in both constructors, so CanAdd is raised again whenever
+            // errors change.
             Customer.PropError += () => PropChanged(nameof(CanAdd));
         }
 
@@ -50,6 +50,7 @@ namespace LoginPage.ViewModels
             // The same instance is kept, not a copy, so the caller's object is the one that gets
             // edited.
             Customer = customer;
+            Customer.PropError += () => PropChanged(nameof(CanAdd));
         }
 
         /// <summary>
