@@ -1,7 +1,7 @@
 // Stand-in for the remote booking service (REST, JWT) that the program syncs with: it keeps its state
 // in memory, answers 401 without "Authorization: Bearer ...", and logs one line per call with the state
 // it leaves. Start: dotnet run --project stubs/BookingService --urls http://127.0.0.1:5080
-using System.Text.Json;
+using LoginPage.DTOs.Models;
 
 var builder = WebApplication.CreateBuilder(args);
 // Answers keep the DTOs' own property names; bodies are read case-insensitively.
@@ -10,10 +10,10 @@ builder.Logging.ClearProviders();
 var app = builder.Build();
 
 var gate = new object();
-var bookings = new List<Booking>();
-var handedOut = new HashSet<Booking>();
-var periods = new List<Period>();
-var fleet = new List<Vehicle>();
+var bookings = new List<TransportDTO>();
+var handedOut = new HashSet<TransportDTO>();
+var periods = new List<PeriodoOccupato>();
+var fleet = new List<VehicleDTO>();
 
 string State() => $"bookings {bookings.Count} ({bookings.Count - handedOut.Count} new), periods {periods.Count}, vehicles {fleet.Count}";
 
@@ -61,14 +61,14 @@ api.MapGet("/NuovePrenotazioni/DaScaricare", () =>
         return Results.Json(bookings.Where(b => !handedOut.Contains(b)).ToList());
 });
 
-api.MapPost("/NuovePrenotazioni", (List<Booking> sent) =>
+api.MapPost("/NuovePrenotazioni", (List<TransportDTO> sent) =>
 {
     lock (gate)
         bookings.AddRange(sent);
     return Results.Ok();
 });
 
-api.MapPost("/PeriodiOccupati", (List<Period> sent) =>
+api.MapPost("/PeriodiOccupati", (List<PeriodoOccupato> sent) =>
 {
     lock (gate)
     {
@@ -78,7 +78,7 @@ api.MapPost("/PeriodiOccupati", (List<Period> sent) =>
     return Results.Ok();
 });
 
-api.MapPost("/PeriodiOccupati/new", (Period sent) =>
+api.MapPost("/PeriodiOccupati/new", (PeriodoOccupato sent) =>
 {
     lock (gate)
     {
@@ -94,7 +94,7 @@ api.MapDelete("/PeriodiOccupati/{id:int}", (int id) =>
         return periods.RemoveAll(p => p.Id == id) > 0 ? Results.Ok() : Results.NotFound();
 });
 
-api.MapPost("/Veicoli", (List<Vehicle> sent) =>
+api.MapPost("/Veicoli", (List<VehicleDTO> sent) =>
 {
     lock (gate)
     {
@@ -111,53 +111,6 @@ api.MapGet("/Veicoli", () =>
 });
 
 app.Run();
-
-class Customer
-{
-    public string RagSoc { get; set; }
-    public string Via { get; set; }
-    public string Cap { get; set; }
-    public string Città { get; set; }
-    public string Provincia { get; set; }
-    public string Stato { get; set; }
-    public string PartitaIva { get; set; }
-    public string Telefono { get; set; }
-    public string Mail { get; set; }
-}
-
-class Booking
-{
-    public string Targa { get; set; }
-    public DateTime DataCarico { get; set; }
-    public string IndirizzoCarico { get; set; }
-    public DateTime DataScarico { get; set; }
-    public string IndirizzoScarico { get; set; }
-    public double Mc { get; set; }
-    public double Kg { get; set; }
-    public double Distanza { get; set; }
-    public double Importo { get; set; }
-    public Customer Cliente { get; set; }
-}
-
-class Period
-{
-    public int Id { get; set; }
-    public int IdVehicle { get; set; }
-    public string Targa { get; set; }
-    public DateTime DataCarico { get; set; }
-    public DateTime DataScarico { get; set; }
-}
-
-class Vehicle
-{
-    public string Targa { get; set; }
-    public double? PortataKg { get; set; }
-    public double? PortataMc { get; set; }
-    public double? TariffaKm { get; set; }
-    public bool? CassoneAperto { get; set; }
-    public bool? Portacontainer { get; set; }
-    public bool? Ribaltabile { get; set; }
-}
 
 static class Towns
 {
