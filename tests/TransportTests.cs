@@ -11,6 +11,11 @@ using Xunit;
 
 namespace LoginPage.Tests
 {
+    /// <summary>Runs alone, after the other tests: one of its cases makes the Transports table unreadable.</summary>
+    [CollectionDefinition(nameof(TransportTests), DisableParallelization = true)]
+    public class TransportTestsAlone { }
+
+    [Collection(nameof(TransportTests))]
     public class TransportTests : TestDatabase
     {
         static Transport Stored(int id)
@@ -57,6 +62,25 @@ namespace LoginPage.Tests
             await vm.Filtra();
 
             Assert.Equal("current", vm.Transports.Single().LoadingAddress);
+        }
+
+        [Fact]
+        public async Task RefreshesGoOnAfterAFailedQuery()
+        {
+            ThreeTransports("RF100AA");
+            var home = new HomeViewModel { Filter = "RF100AA" };
+            var list = new TrasportViewModel { Filter = "RF100AA" };
+            var vehicles = new VehicleViewModel { Filter = "RF100AA", FilterSearchVehicleChoose = -1 };
+            Assert.True(await TestDatabase.Eventually(() => home.Transports?.Count == 1 && list.Transports?.Count == 3 && vehicles.Vehicles?.Count == 1));
+
+            using (var context = TestDatabase.Context())
+                context.Database.ExecuteSqlCommand("ALTER TABLE Transports RENAME TO TransportsDown");
+            await Task.Delay(6000);
+            using (var context = TestDatabase.Context())
+                context.Database.ExecuteSqlCommand("ALTER TABLE TransportsDown RENAME TO Transports");
+
+            ThreeTransports("RF100AA");
+            Assert.True(await TestDatabase.Eventually(() => home.Transports.Count == 2 && list.Transports.Count == 6 && vehicles.Vehicles.Count == 2));
         }
 
         [Fact]

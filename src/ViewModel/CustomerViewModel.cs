@@ -69,7 +69,14 @@ namespace LoginPage.ViewModel
             // grow the stack.
             await Task.Delay(60000);
             Customer cs = SelectedCustomer;
-            await Filtra();
+            try
+            {
+                await Filtra();
+            }
+            catch (Exception)
+            {
+                // A failed reload keeps the list shown; the next one tries again.
+            }
             // The reload replaces every Customer object, so the selection is matched again by ID.
             // It becomes null if that customer is gone.
             if (cs != null)

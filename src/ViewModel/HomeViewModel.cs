@@ -118,7 +118,15 @@ namespace LoginPage.ViewModel
                 // The selection is captured before the list is replaced and restored by ID; it
                 // becomes null if the transport is no longer current.
                 var selected = this.TrasportSelected;
-                await Filtra();
+                try
+                {
+                    await Filtra();
+                }
+                catch (Exception)
+                {
+                    // A failed refresh keeps the list shown; the next one tries again.
+                    continue;
+                }
                 if (selected != null)
                 {
                     TrasportSelected = Transports.FirstOrDefault(s => s.ID == selected.ID);

@@ -177,7 +177,15 @@ namespace LoginPage.ViewModel
                 // The selection is captured before the refresh and restored by ID afterwards,
                 // because the new list holds new objects; it becomes null if the item is gone.
                 var selected = this.TrasportSelected;
-                await Filtra();
+                try
+                {
+                    await Filtra();
+                }
+                catch (Exception)
+                {
+                    // A failed refresh keeps the list shown; the next one tries again.
+                    continue;
+                }
                 if (selected != null)
                 {
                     TrasportSelected = Transports.FirstOrDefault(s => s.ID == selected.ID);

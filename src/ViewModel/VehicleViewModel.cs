@@ -138,7 +138,15 @@ namespace LoginPage.ViewModel
             {
                 await Task.Delay(5000);
                 var selected = this.VehicleSelected;
-                await Filtra();
+                try
+                {
+                    await Filtra();
+                }
+                catch (Exception)
+                {
+                    // A failed refresh keeps the list shown; the next one tries again.
+                    continue;
+                }
                 if (selected != null)
                 {
                     // The new list holds new objects, so the selection is restored by ID.
