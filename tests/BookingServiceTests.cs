@@ -13,6 +13,7 @@ namespace LoginPage.Tests
     /// <summary>
     /// The booking-service jobs, against the stand-in that .ci/run starts at ApiBaseUrl.
     /// </summary>
+    [Collection("Booking service")]
     public class BookingServiceTests : TestDatabase
     {
         [Fact]
@@ -72,22 +73,17 @@ namespace LoginPage.Tests
         public async Task FleetAndBusyPeriodsReachTheService()
         {
             var vehicle = TestDatabase.Add(new Vehicle { Plate = "FL303CC", MaxLoadKG = 100, MaxLoadM3 = 1, KMRate = 1 });
+            var busy = TestDatabase.Add(new Transport { IDVehicles = vehicle.ID, LoadingData = DateTime.Today.AddDays(7), UnloadingData = DateTime.Today.AddDays(8) });
             var vm = new VehicleViewModel();
 
+            // Both uploads are done when it returns: the whole fleet, just reloaded, and every busy period.
             await vm.UpdateVehicleAPI();
-
-            List<string> plates = null;
-            Func<List<string>> stored = () =>
-            {
-                using (var context = TestDatabase.Context())
-                    return context.Vehicles.Select(v => v.Plate).OrderBy(p => p).ToList();
-            };
-            Assert.True(await TestDatabase.Eventually(() =>
-            {
-                plates = VeicoliAPIController.GetVehicle().Result?.Select(v => v.Plate).OrderBy(p => p).ToList();
-                return plates != null && plates.SequenceEqual(stored());
-            }));
-            await Task.Delay(500);
+            Assert.Contains(vm.Vehicles, v => v.Plate == "FL303CC");
+            Assert.Equal(vm.Vehicles.Select(v => v.Plate), (await VeicoliAPIController.GetVehicle()).Select(v => v.Plate));
+            Assert.True(await PeriodiOccupatiAPIController.DeletePeriodoOccupato(busy));
+            // The same two uploads on demand.
+            await vm.LoadVehicle();
+            Assert.True(await PeriodiOccupatiAPIController.DeletePeriodoOccupato(busy));
 
             var period = new Transport { ID = 999001, IDVehicles = vehicle.ID, LoadingData = DateTime.Today, UnloadingData = DateTime.Today.AddDays(1) };
             Assert.True(await PeriodiOccupatiAPIController.LoadNewPeriodoOccupato(period));

@@ -9,6 +9,8 @@ using Xunit;
 
 namespace LoginPage.Tests
 {
+    // One after another with BookingServiceTests: both send the whole fleet and all busy periods.
+    [Collection("Booking service")]
     public class VehicleTests : TestDatabase
     {
         static Vehicle Stored(int id)
@@ -43,8 +45,8 @@ namespace LoginPage.Tests
             foreach (var field in new[] { "Plate", "MaxLoadKG", "MaxLoadM3", "KMRate" })
                 Assert.Null(add.Vehicles[field]);
             Assert.True(add.canAdd);
-            add.Confirm();
-            Assert.True(await TestDatabase.Eventually(() => add.Vehicles.ID != 0 && Stored(add.Vehicles.ID) != null));
+            await add.Confirm();
+            Assert.NotNull(Stored(add.Vehicles.ID));
 
             var edit = new NewEditVehicleViewModel(Stored(add.Vehicles.ID));
             edit.Vehicles.KMRate = 0;
@@ -53,8 +55,8 @@ namespace LoginPage.Tests
             edit.Vehicles.KMRate = 1.5;
             Assert.Null(edit.Vehicles["KMRate"]);
             Assert.True(edit.canAdd);
-            edit.Confirm();
-            Assert.True(await TestDatabase.Eventually(() => Stored(add.Vehicles.ID).KMRate == 1.5));
+            await edit.Confirm();
+            Assert.Equal(1.5, Stored(add.Vehicles.ID).KMRate);
         }
 
         [Fact]

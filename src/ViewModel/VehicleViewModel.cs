@@ -169,12 +169,11 @@ namespace LoginPage.ViewModel
 
         public async Task UpdateVehicleAPI()
         {
-            // Each ContinueWith wraps the previous task, so this await finishes once the inner
-            // calls have started, not when the uploads are done.
-            await Filtra()
-            .ContinueWith(c => VeicoliAPIController.LoadVehicle(Vehicles.ToList()))
-            .ContinueWith(c =>
-                TransportController.GetAllTransport().ContinueWith(c2 => PeriodiOccupatiAPIController.LoadPeriodoOccupato(c2.Result)));
+            // The fleet is sent once the list is reloaded, and the busy periods once the fleet is
+            // there; this returns when both uploads are done.
+            await Filtra();
+            await VeicoliAPIController.LoadVehicle(Vehicles.ToList());
+            await PeriodiOccupatiAPIController.LoadPeriodoOccupato(await TransportController.GetAllTransport());
 
         }
 
@@ -208,7 +207,8 @@ namespace LoginPage.ViewModel
             // Skips the upload while the first load has not yet produced any vehicles.
             if (Vehicles != null && Vehicles.Count() > 0)
             {
-                await VeicoliAPIController.LoadVehicle(Vehicles.ToList()).ContinueWith(c => TransportController.GetAllTransport().ContinueWith(c2 => PeriodiOccupatiAPIController.LoadPeriodoOccupato(c2.Result)));
+                await VeicoliAPIController.LoadVehicle(Vehicles.ToList());
+                await PeriodiOccupatiAPIController.LoadPeriodoOccupato(await TransportController.GetAllTransport());
             }
         }
     }

@@ -1,4 +1,5 @@
 using System;
+using System.Threading.Tasks;
 using LoginPage.Controllers;
 using LoginPage.Models;
 using LoginPage.Views;
@@ -40,9 +41,9 @@ namespace LoginPage.ViewModels
             Vehicles.PropError += () => { PropChanged(nameof(canAdd)); };
         }
         /// <summary>
-        /// async void means callers cannot await the save or see its result.
+        /// Callers await the save before they close the window and reload.
         /// </summary>
-        public async void Confirm()
+        public async Task Confirm()
         {
             if (isNew)
             {

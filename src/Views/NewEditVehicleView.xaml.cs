@@ -37,10 +37,10 @@ namespace LoginPage.Views
 
         }
 
-        private void Confirm_Click(object sender, RoutedEventArgs e)
+        private async void Confirm_Click(object sender, RoutedEventArgs e)
         {
-            // Confirm is synchronous and the window closes right after it.
-            vm.Confirm();
+            // The window closes once the save has completed.
+            await vm.Confirm();
             Close();
         }
 
