@@ -199,9 +199,16 @@ namespace LoginPage.ViewModel
                 // Downloads new reservations every 10 minutes (600000 ms).
                 await Task.Delay(600000);
                 var selected = this.TrasportSelected;
-                // This awaits only the start of the inner Filtra, not its completion, so the
-                // selection is restored against whichever list is current at that moment.
-                await DownloadReservation().ContinueWith(_ => Filtra());
+                // The selection is restored once the refresh after the download has completed.
+                try
+                {
+                    await DownloadReservation().ContinueWith(_ => Filtra()).Unwrap();
+                }
+                catch (Exception)
+                {
+                    // A failed refresh keeps the list shown; the next download tries again.
+                    continue;
+                }
                 if (selected != null)
                 {
                     TrasportSelected = Transports.FirstOrDefault(s => s.ID == selected.ID);
@@ -248,9 +255,10 @@ namespace LoginPage.ViewModel
         public async Task DownloadReservation()
         {
 
-            // The add-and-refresh chain is started but not awaited, so this returns before the new
-            // transports are stored.
-            await PrenotazioniAPIController.NewPrenotazioneCambioStato().ContinueWith(c => { TransportController.AddTransportsRange(c.Result).ContinueWith(_ => Filtra()); });
+            // Returns once the new transports are stored and the list is refreshed; a failed save
+            // reaches the caller.
+            await TransportController.AddTransportsRange(await PrenotazioniAPIController.NewPrenotazioneCambioStato());
+            await Filtra();
         }
     }
 }

@@ -19,7 +19,7 @@ namespace LoginPage.DTOs.Controllers
 
             var options = BaseAPI.option;
 
-            RestClient client = new RestClient(options);
+            using RestClient client = new RestClient(options);
 
 
             RestRequest request = new RestRequest("Distanza", Method.Get);

@@ -25,7 +25,7 @@ namespace LoginPage.DTOs.Controllers
         /// </summary>
         public async static Task<bool> LoadPeriodoOccupato(List<Transport> transport)
         {
-            RestClient client = new RestClient(option);
+            using RestClient client = new RestClient(option);
 
             RestRequest request = new RestRequest("PeriodiOccupati", Method.Get);
 
@@ -70,7 +70,7 @@ namespace LoginPage.DTOs.Controllers
         /// </summary>
         public async static Task<bool> LoadNewPeriodoOccupato(Transport transport)
         {
-            RestClient client = new RestClient(option);
+            using RestClient client = new RestClient(option);
 
             RestRequest request = new RestRequest("PeriodiOccupati/new", Method.Get);
 
@@ -107,7 +107,7 @@ namespace LoginPage.DTOs.Controllers
         /// </summary>
         public async static Task<bool> DeletePeriodoOccupato(Transport transport)
         {
-            RestClient client = new RestClient(option);
+            using RestClient client = new RestClient(option);
 
             RestRequest request = new RestRequest("PeriodiOccupati/{id}", Method.Get);
             request.AddParameter("id", transport.ID, ParameterType.UrlSegment);

@@ -24,7 +24,7 @@ namespace LoginPage.DTOs.Controllers
         /// </summary>
         public async static Task<List<Transport>> NewPrenotazioneNoCambioStato()
         {
-            RestClient client = new RestClient(option);
+            using RestClient client = new RestClient(option);
 
             RestRequest request = new RestRequest("NuovePrenotazioni/DaScaricare", Method.Get);
 
@@ -74,7 +74,7 @@ namespace LoginPage.DTOs.Controllers
         /// </summary>
         public async static Task<List<Transport>> NewPrenotazioneCambioStato()
         {
-            RestClient client = new RestClient(option);
+            using RestClient client = new RestClient(option);
 
             RestRequest request = new RestRequest("NuovePrenotazioni", Method.Get);
 
@@ -96,9 +96,9 @@ namespace LoginPage.DTOs.Controllers
 
                     foreach (TransportDTO item in transporto)
                     {
-                        // The async lambda is awaited only as far as ContinueWith's own task, but
-                        // its body is synchronous, so idVehicle is set before mapping.
-                        await VehicleController.GetVehicleByPlateAsync(item.Targa).ContinueWith(async c => {
+                        // idVehicle is set before mapping; a failed lookup makes c.Result throw,
+                        // caught below.
+                        await VehicleController.GetVehicleByPlateAsync(item.Targa).ContinueWith(c => {
                             item.idVehicle = c.Result;
                         });
 
@@ -112,10 +112,9 @@ namespace LoginPage.DTOs.Controllers
                         } else
                         {
                             // Unknown customer is saved first, then read back by VAT to get the id
-                            // the database assigned.
-                            await CustomerController.Add(t.Customer).ContinueWith(c => {
-                                return t.IDCustomers = CustomerController.GetCustomerIdByVAT(t.Customer.VAT);
-                            });
+                            // the database assigned; a failed save is caught below.
+                            await CustomerController.Add(t.Customer);
+                            t.IDCustomers = CustomerController.GetCustomerIdByVAT(t.Customer.VAT);
                         }
 
                         // Cleared so the customer is linked only by IDCustomers and not attached
@@ -144,7 +143,7 @@ namespace LoginPage.DTOs.Controllers
         /// </summary>
         public async static Task<bool> LoadPrenotazione(List<Transport> transports)
         {
-            RestClient client = new RestClient(option);
+            using RestClient client = new RestClient(option);
 
             RestRequest request = new RestRequest("NuovePrenotazioni", Method.Get);
 

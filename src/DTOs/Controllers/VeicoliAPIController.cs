@@ -23,7 +23,7 @@ namespace LoginPage.DTOs.Controllers
         /// </summary>
         public async static Task<bool> LoadVehicle(List<Vehicle> vehicles)
         {
-            RestClient client = new RestClient(option);
+            using RestClient client = new RestClient(option);
 
             RestRequest request = new RestRequest("Veicoli", Method.Get);
 
@@ -67,7 +67,7 @@ namespace LoginPage.DTOs.Controllers
         /// </summary>
         public async static Task<List<Vehicle>> GetVehicle()
         {
-            RestClient client = new RestClient(option);
+            using RestClient client = new RestClient(option);
 
             RestRequest request = new RestRequest("Veicoli", Method.Get);
 
