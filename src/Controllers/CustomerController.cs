@@ -58,8 +58,8 @@ namespace LoginPage.Controllers
             {
                 try
                 {
-                    Customer cli = await context.Customers.FirstOrDefaultAsync(w => w.ID == Id);
-                    context.Customers.Remove(cli);
+                    Customer customer = await context.Customers.FirstOrDefaultAsync(w => w.ID == Id);
+                    context.Customers.Remove(customer);
                     await context.SaveChangesAsync();
                     return 0;
                 }
@@ -80,19 +80,19 @@ namespace LoginPage.Controllers
         {
             using (var context = new ProjectWorkContext())
             {
-                Customer w = await context.Customers.FirstOrDefaultAsync(c => c.ID == customer.ID);
+                Customer db_customer = await context.Customers.FirstOrDefaultAsync(c => c.ID == customer.ID);
 
-                if (w != null)
+                if (db_customer != null)
                 {
-                    w.Street = customer.Street;
-                    w.City = customer.City;
-                    w.BusinessName = customer.BusinessName;
-                    w.VAT = customer.VAT;
-                    w.PostalCode = customer.PostalCode;
-                    w.State = customer.State;
-                    w.Province = customer.Province;
-                    w.Phone = customer.Phone;
-                    w.Mail = customer.Mail;
+                    db_customer.Street = customer.Street;
+                    db_customer.City = customer.City;
+                    db_customer.BusinessName = customer.BusinessName;
+                    db_customer.VAT = customer.VAT;
+                    db_customer.PostalCode = customer.PostalCode;
+                    db_customer.State = customer.State;
+                    db_customer.Province = customer.Province;
+                    db_customer.Phone = customer.Phone;
+                    db_customer.Mail = customer.Mail;
                 }
 
                 await context.SaveChangesAsync();

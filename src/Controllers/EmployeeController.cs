@@ -10,9 +10,9 @@ namespace LoginPage.Controllers
     {
         public static async Task<Employee> Login(string username,string password)
         {
-            using(ProjectWorkContext contex = new ProjectWorkContext())
+            using(ProjectWorkContext context = new ProjectWorkContext())
             {
-                return await contex.Employees.Where(e => e.Username == username && e.Password == password).FirstOrDefaultAsync();
+                return await context.Employees.Where(e => e.Username == username && e.Password == password).FirstOrDefaultAsync();
             }
         }
     }

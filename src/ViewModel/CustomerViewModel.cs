@@ -68,7 +68,7 @@ namespace LoginPage.ViewModel
             // Each call returns to its caller at this await, so the self-call at the end does not
             // grow the stack.
             await Task.Delay(60000);
-            Customer cs = SelectedCustomer;
+            Customer selected = SelectedCustomer;
             try
             {
                 await Filtra();
@@ -79,8 +79,8 @@ namespace LoginPage.ViewModel
             }
             // The reload replaces every Customer object, so the selection is matched again by ID.
             // It becomes null if that customer is gone.
-            if (cs != null)
-                SelectedCustomer = Customers.FirstOrDefault(s => s.ID == cs.ID);
+            if (selected != null)
+                SelectedCustomer = Customers.FirstOrDefault(s => s.ID == selected.ID);
             BackgroundJob();
         }
         public async Task Filtra()
@@ -104,17 +104,17 @@ namespace LoginPage.ViewModel
         }
         public async Task Add()
         {
-            NewEditCustomer ned = new LoginPage.Views.NewEditCustomer();
+            NewEditCustomer window = new LoginPage.Views.NewEditCustomer();
             // ShowDialog blocks until the dialog closes, so the reload below sees whatever was
             // saved there.
-            ned.ShowDialog();
+            window.ShowDialog();
             await Filtra();
         }
 
         public async Task Edit()
         {
-            NewEditCustomer ned = new LoginPage.Views.NewEditCustomer(SelectedCustomer);
-            ned.ShowDialog();
+            NewEditCustomer window = new LoginPage.Views.NewEditCustomer(SelectedCustomer);
+            window.ShowDialog();
             await Filtra();
         }
     }

@@ -219,8 +219,8 @@ namespace LoginPage.ViewModel
 
         public async Task NewTransportAsync()
         {
-            NewEditTransportView wind = new NewEditTransportView();
-            wind.ShowDialog();
+            NewEditTransportView window = new NewEditTransportView();
+            window.ShowDialog();
             await Filtra();
             
         }
@@ -245,8 +245,8 @@ namespace LoginPage.ViewModel
                 // loading time open the dialog.
                 if (TrasportSelected.LoadingData > DateTime.Now)
                 {
-                    NewEditTransportView wind = new NewEditTransportView(TrasportSelected);
-                    wind.ShowDialog();
+                    NewEditTransportView window = new NewEditTransportView(TrasportSelected);
+                    window.ShowDialog();
                     await Filtra(); 
                 }
             }

@@ -162,8 +162,8 @@ namespace LoginPage.ViewModel
 
         public async Task Add()
         {
-            NewEditVehicleView wind = new NewEditVehicleView();
-            wind.ShowDialog();
+            NewEditVehicleView window = new NewEditVehicleView();
+            window.ShowDialog();
                await UpdateVehicleAPI();  
         }
 
@@ -196,8 +196,8 @@ namespace LoginPage.ViewModel
         {
             if (VehicleSelected != null)
             {
-                NewEditVehicleView wind = new NewEditVehicleView(VehicleSelected);
-               wind.ShowDialog();
+                NewEditVehicleView window = new NewEditVehicleView(VehicleSelected);
+               window.ShowDialog();
                await Filtra();
             }
         }

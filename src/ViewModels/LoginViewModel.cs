@@ -50,12 +50,12 @@ namespace LoginPage.ViewModels
 
         public async Task<bool> Login()
         {
-            var temp = await EmployeeController.Login(Username, Password);
+            var employee = await EmployeeController.Login(Username, Password);
             // No matching employee, or one with a null Password, is a failed login. On success
             // the ID is kept for stamping new transports.
-            if (temp?.Password != null)
+            if (employee?.Password != null)
             {
-                EmployeeLogged.idEmployee = temp.ID;
+                EmployeeLogged.idEmployee = employee.ID;
                 return true;
             }
             Risultato = "Username o password errati";

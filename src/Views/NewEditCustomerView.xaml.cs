@@ -19,10 +19,10 @@ namespace LoginPage.Views
         /// Edits this Customer instance directly, so changes show in the caller even if the user
         /// then cancels.
         /// </summary>
-        public NewEditCustomer(Customer customers)
+        public NewEditCustomer(Customer customer)
         {
             InitializeComponent();
-            vm = new NewEditCustomerViewModel(customers);
+            vm = new NewEditCustomerViewModel(customer);
             DataContext = vm;
         }
 

@@ -23,7 +23,7 @@ namespace LoginPage.DTOs.Controllers
         /// Sends every transport as a booked period in one body; returns true only on a successful
         /// response.
         /// </summary>
-        public async static Task<bool> LoadPeriodoOccupato(List<Transport> transport)
+        public async static Task<bool> LoadPeriodoOccupato(List<Transport> transports)
         {
             using RestClient client = new RestClient(option);
 
@@ -34,7 +34,7 @@ namespace LoginPage.DTOs.Controllers
             }));
 
             List<PeriodiOccupatiDTO> PeriodiOccupati = new List<PeriodiOccupatiDTO>();
-            foreach(var val in transport)
+            foreach(var val in transports)
             {
                 // Mapping sets IdVehicle, which looks up the plate for each item.
                 PeriodiOccupati.Add(mapper.Map<PeriodiOccupatiDTO>(val));
@@ -78,8 +78,8 @@ namespace LoginPage.DTOs.Controllers
                 c.AddProfile<DtoModelMappingProfilo>();
             }));
 
-            PeriodiOccupatiDTO PeriodoOccupato = mapper.Map<PeriodiOccupatiDTO>(transport);
-            request.AddJsonBody(PeriodoOccupato);
+            PeriodiOccupatiDTO periodoOccupato = mapper.Map<PeriodiOccupatiDTO>(transport);
+            request.AddJsonBody(periodoOccupato);
 
             try
             {

@@ -36,7 +36,7 @@ namespace LoginPage.DTOs.Controllers
                 {
                     Console.WriteLine(response.Content);
 
-                    List<TransportDTO> transporto = JsonSerializer.Deserialize<List<TransportDTO>>(response.Content);
+                    List<TransportDTO> prenotazioni = JsonSerializer.Deserialize<List<TransportDTO>>(response.Content);
                     MapperConfiguration config = new MapperConfiguration(c => {
                         c.AddProfile<DtoModelMappingProfilo>();
                     });
@@ -44,7 +44,7 @@ namespace LoginPage.DTOs.Controllers
                     Mapper mapper = new Mapper(config);
                     List<Transport> transports = new List<Transport>();
 
-                    foreach (TransportDTO item in transporto)
+                    foreach (TransportDTO item in prenotazioni)
                     {
                         // The continuation runs after the lookup completes, so c.Result does not
                         // block; a failed lookup makes c.Result throw, caught below.
@@ -86,7 +86,7 @@ namespace LoginPage.DTOs.Controllers
                 {
                     Console.WriteLine(response.Content);
 
-                    List<TransportDTO> transporto = JsonSerializer.Deserialize<List<TransportDTO>>(response.Content);
+                    List<TransportDTO> prenotazioni = JsonSerializer.Deserialize<List<TransportDTO>>(response.Content);
                     MapperConfiguration config = new MapperConfiguration(c => {
                         c.AddProfile<DtoModelMappingProfilo>();
                     });
@@ -94,7 +94,7 @@ namespace LoginPage.DTOs.Controllers
                     Mapper mapper = new Mapper(config);
                     List<Transport> transports = new List<Transport>();
 
-                    foreach (TransportDTO item in transporto)
+                    foreach (TransportDTO item in prenotazioni)
                     {
                         // idVehicle is set before mapping; a failed lookup makes c.Result throw,
                         // caught below.
@@ -151,14 +151,14 @@ namespace LoginPage.DTOs.Controllers
                 c.AddProfile<DtoModelMappingProfilo>();
             }));
 
-            List<TransportDTO> t = new List<TransportDTO>();
+            List<TransportDTO> prenotazioni = new List<TransportDTO>();
             foreach (var val in transports)
             {
-                t.Add(mapper.Map<TransportDTO>(val));
+                prenotazioni.Add(mapper.Map<TransportDTO>(val));
             }
 
             // The list is serialized to a string here before being attached as the body.
-            string json = JsonSerializer.Serialize(t);
+            string json = JsonSerializer.Serialize(prenotazioni);
 
             request.AddJsonBody(json);
 
