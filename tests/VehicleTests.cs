@@ -41,22 +41,22 @@ namespace LoginPage.Tests
         public async Task NewAndEditedVehiclesAreSaved()
         {
             var add = new NewEditVehicleViewModel();
-            add.Vehicles.Plate = "NV123AB"; add.Vehicles.MaxLoadKG = 3500; add.Vehicles.MaxLoadM3 = 20; add.Vehicles.KMRate = 1.2;
+            add.Vehicle.Plate = "NV123AB"; add.Vehicle.MaxLoadKG = 3500; add.Vehicle.MaxLoadM3 = 20; add.Vehicle.KMRate = 1.2;
             foreach (var field in new[] { "Plate", "MaxLoadKG", "MaxLoadM3", "KMRate" })
-                Assert.Null(add.Vehicles[field]);
+                Assert.Null(add.Vehicle[field]);
             Assert.True(add.canAdd);
             await add.Confirm();
-            Assert.NotNull(Stored(add.Vehicles.ID));
+            Assert.NotNull(Stored(add.Vehicle.ID));
 
-            var edit = new NewEditVehicleViewModel(Stored(add.Vehicles.ID));
-            edit.Vehicles.KMRate = 0;
-            Assert.Equal("error", edit.Vehicles["KMRate"]);
+            var edit = new NewEditVehicleViewModel(Stored(add.Vehicle.ID));
+            edit.Vehicle.KMRate = 0;
+            Assert.Equal("error", edit.Vehicle["KMRate"]);
             Assert.False(edit.canAdd);
-            edit.Vehicles.KMRate = 1.5;
-            Assert.Null(edit.Vehicles["KMRate"]);
+            edit.Vehicle.KMRate = 1.5;
+            Assert.Null(edit.Vehicle["KMRate"]);
             Assert.True(edit.canAdd);
             await edit.Confirm();
-            Assert.Equal(1.5, Stored(add.Vehicles.ID).KMRate);
+            Assert.Equal(1.5, Stored(add.Vehicle.ID).KMRate);
         }
 
         [Fact]

@@ -31,14 +31,14 @@ namespace LoginPage.Controllers
                 return context.Vehicles.Where(t => t.ID == id).Select(v=>v.Plate).FirstOrDefault();
             }
         }
-        public static async Task<int> GetVehicleByPlateAsync(string plate)
+        public static async Task<int> GetVehicleIdByPlateAsync(string plate)
         {
             using (Models.ProjectWorkContext context = new Models.ProjectWorkContext())
             {
                 return await context.Vehicles.Where(t => t.Plate == plate).Select(v => v.ID).FirstOrDefaultAsync();
             }
         }
-        public static int GetVehicleByPlate(string plate)
+        public static int GetVehicleIdByPlate(string plate)
         {
             using (Models.ProjectWorkContext context = new Models.ProjectWorkContext())
             {

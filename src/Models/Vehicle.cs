@@ -66,7 +66,7 @@ namespace LoginPage.Models
                     {
                         // A result of 0 is treated as meaning no vehicle has this plate. The
                         // vehicle's own ID is excluded so that an edit does not clash with itself.
-                        var id_vehicle = VehicleController.GetVehicleByPlate(Plate);
+                        var id_vehicle = VehicleController.GetVehicleIdByPlate(Plate);
 
                         if (id_vehicle != 0 && id_vehicle != this.ID)
                         {

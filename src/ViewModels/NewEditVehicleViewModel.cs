@@ -11,34 +11,34 @@ namespace LoginPage.ViewModels
         private bool isNew;
         private bool _canAdd;
         private string _title;
-        private Vehicle _vehicles;
+        private Vehicle _vehicle;
         /// <summary>
         /// Tracks Vehicle validation only. The PropError handlers raise change notification for it.
         /// </summary>
-        public bool canAdd { get { return !Vehicles.HasErrors; } }
+        public bool canAdd { get { return !Vehicle.HasErrors; } }
         public string Title
         {
             get { return _title; }
             set { _title = value; PropChanged(nameof(Title)); }
         }
-        public Vehicle Vehicles
+        public Vehicle Vehicle
         {
-            get { return _vehicles; }
-            set { _vehicles = value; PropChanged(nameof(Vehicles)); }
+            get { return _vehicle; }
+            set { _vehicle = value; PropChanged(nameof(Vehicle)); }
         }
         public NewEditVehicleViewModel()
         {
             isNew = true;
-            _vehicles = new Vehicle(0);
+            _vehicle = new Vehicle(0);
             _title = "New Vehicle";
-            Vehicles.PropError += () => { PropChanged(nameof(canAdd)); };
+            Vehicle.PropError += () => { PropChanged(nameof(canAdd)); };
         }
         public NewEditVehicleViewModel(Vehicle vehicle)
         {
             isNew = false;
-            Vehicles = vehicle;
+            Vehicle = vehicle;
             _title = "Edit Vehicle";
-            Vehicles.PropError += () => { PropChanged(nameof(canAdd)); };
+            Vehicle.PropError += () => { PropChanged(nameof(canAdd)); };
         }
         /// <summary>
         /// Callers await the save before they close the window and reload.
@@ -47,11 +47,11 @@ namespace LoginPage.ViewModels
         {
             if (isNew)
             {
-                await VehicleController.Add(Vehicles);
+                await VehicleController.Add(Vehicle);
             }
             else
             {
-                await VehicleController.UpdateVehicle(Vehicles);
+                await VehicleController.UpdateVehicle(Vehicle);
             }
         }
         private static bool IsTextAllowed(string text)

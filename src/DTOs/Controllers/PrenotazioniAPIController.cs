@@ -48,7 +48,7 @@ namespace LoginPage.DTOs.Controllers
                     {
                         // The continuation runs after the lookup completes, so c.Result does not
                         // block; a failed lookup makes c.Result throw, caught below.
-                        await VehicleController.GetVehicleByPlateAsync(item.Targa).ContinueWith(c => {
+                        await VehicleController.GetVehicleIdByPlateAsync(item.Targa).ContinueWith(c => {
                             item.idVehicle = c.Result;
                             transports.Add(mapper.Map<Transport>(item));
                         });
@@ -98,7 +98,7 @@ namespace LoginPage.DTOs.Controllers
                     {
                         // idVehicle is set before mapping; a failed lookup makes c.Result throw,
                         // caught below.
-                        await VehicleController.GetVehicleByPlateAsync(item.Targa).ContinueWith(c => {
+                        await VehicleController.GetVehicleIdByPlateAsync(item.Targa).ContinueWith(c => {
                             item.idVehicle = c.Result;
                         });
 
