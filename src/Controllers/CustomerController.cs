@@ -63,7 +63,7 @@ namespace LoginPage.Controllers
                     await context.SaveChangesAsync();
                     return 0;
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
                     return -1;
                 }
@@ -107,9 +107,7 @@ namespace LoginPage.Controllers
         {
             using (var context = new ProjectWorkContext())
             {   
-                var customerID = context.Customers.Where(t => t.VAT == Vat).Select(v => v.ID).FirstOrDefault();
-
-                return customerID;
+                return context.Customers.Where(t => t.VAT == Vat).Select(v => v.ID).FirstOrDefault();
             }
         }
     }

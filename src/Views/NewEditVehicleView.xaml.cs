@@ -64,12 +64,11 @@ namespace LoginPage.Views
 
         private bool IsTextAllowed(string text)
         {
-            double number;
             // Parses only the new chunk, not the whole field, so "1.2.3" can be typed one
             // character at a time. A lone separator fails TryParse and is allowed explicitly.
             // NumberStyles.Any also accepts signs, spaces and currency symbols of the current
             // culture.
-            return double.TryParse(text, NumberStyles.Any, CultureInfo.CurrentCulture, out number) || text == "." || text == ",";
+            return double.TryParse(text, NumberStyles.Any, CultureInfo.CurrentCulture, out _) || text == "." || text == ",";
         }
         #endregion
     }

@@ -17,9 +17,7 @@ namespace LoginPage.DTOs.Controllers
         public async static Task<RouteInfoDTO> RequestAsync(Transport transport)
         {
 
-            var options = BaseAPI.option;
-
-            using RestClient client = new RestClient(options);
+            using RestClient client = new RestClient(BaseAPI.option);
 
 
             RestRequest request = new RestRequest("Distanza", Method.Get);
@@ -35,8 +33,6 @@ namespace LoginPage.DTOs.Controllers
 
                 if (response.IsSuccessful)
                 {
-                    RouteInfoDTO data = new RouteInfoDTO();
-
                     // Handle the response (e.g., deserialize JSON)
                     return JsonSerializer.Deserialize<RouteInfoDTO>(response.Content);
                 }

@@ -37,11 +37,9 @@ namespace LoginPage.DTOs.Controllers
                     Console.WriteLine(response.Content);
 
                     List<TransportDTO> prenotazioni = JsonSerializer.Deserialize<List<TransportDTO>>(response.Content);
-                    MapperConfiguration config = new MapperConfiguration(c => {
+                    Mapper mapper = new Mapper(new MapperConfiguration(c => {
                         c.AddProfile<DtoModelMappingProfilo>();
-                    });
-
-                    Mapper mapper = new Mapper(config);
+                    }));
                     List<Transport> transports = new List<Transport>();
 
                     foreach (TransportDTO item in prenotazioni)
@@ -87,11 +85,9 @@ namespace LoginPage.DTOs.Controllers
                     Console.WriteLine(response.Content);
 
                     List<TransportDTO> prenotazioni = JsonSerializer.Deserialize<List<TransportDTO>>(response.Content);
-                    MapperConfiguration config = new MapperConfiguration(c => {
+                    Mapper mapper = new Mapper(new MapperConfiguration(c => {
                         c.AddProfile<DtoModelMappingProfilo>();
-                    });
-
-                    Mapper mapper = new Mapper(config);
+                    }));
                     List<Transport> transports = new List<Transport>();
 
                     foreach (TransportDTO item in prenotazioni)
@@ -104,7 +100,7 @@ namespace LoginPage.DTOs.Controllers
 
                         Transport t = mapper.Map<Transport>(item);
                         // Lookup returns 0, not null, when no customer has this VAT number.
-                        int? customerId = CustomerController.GetCustomerIdByVAT(item.Cliente.PartitaIva);
+                        int customerId = CustomerController.GetCustomerIdByVAT(item.Cliente.PartitaIva);
 
                         if (customerId != 0)
                         {
@@ -158,9 +154,7 @@ namespace LoginPage.DTOs.Controllers
             }
 
             // The list is serialized to a string here before being attached as the body.
-            string json = JsonSerializer.Serialize(prenotazioni);
-
-            request.AddJsonBody(json);
+            request.AddJsonBody(JsonSerializer.Serialize(prenotazioni));
 
             try
             {
