@@ -11,7 +11,7 @@ using Xunit;
 namespace LoginPage.Tests
 {
     /// <summary>
-    /// The booking-service jobs, against the stand-in that .ci/run starts at ApiBaseUrl.
+    /// The calls to the booking service, against the stand-in that .ci/run starts at ApiBaseUrl.
     /// </summary>
     [Collection("Booking service")]
     public class BookingServiceTests : TestDatabase

@@ -42,7 +42,7 @@ namespace LoginPage.Tests
         }
 
         /// <summary>
-        /// For the jobs that return before their work ends: true once the condition holds, false
+        /// For the calls that return before their work ends: true once the condition holds, false
         /// after ten seconds.
         /// </summary>
         public static async Task<bool> Eventually(Func<bool> condition)

@@ -3,7 +3,7 @@
  * ships only for Windows and linux-x64. Built with gcc against the system's libsqlite3 into
  * SQLite.Interop.dll beside the tests: the *_interop functions below hand on to the real sqlite3 calls,
  * and the plain sqlite3_* symbols that the provider also P/Invokes resolve through the linked
- * libsqlite3. Only what the program's jobs call is here.
+ * libsqlite3. Only what the program calls is here.
  *
  *   gcc -shared -fPIC -o SQLite.Interop.dll interop.c -lsqlite3
  */
